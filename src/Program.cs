@@ -60,6 +60,7 @@ namespace DomGrepShellExtension
             {
                 key1 = Registry.LocalMachine.CreateSubKey("Software\\Classes\\folder\\shell\\DomGrep");
             }
+            key1.Close();
 
             RegistryKey key2;
             key2 = HKLM.OpenSubKey("Software\\Classes\\folder\\shell\\DomGrep\\command");
@@ -83,6 +84,7 @@ namespace DomGrepShellExtension
                 // clicked folder, quoted so paths with spaces stay one argument.
                 key2.SetValue("", "C:\\Program Files\\SolviVel\\DomGrep\\DomGrep.exe /we \"%L\"");
             }
+            key2.Close();
 
             RegistryKey key3;
             key3 = HKLM.OpenSubKey("Software\\Classes\\*\\shell\\DomGrep");
@@ -91,6 +93,7 @@ namespace DomGrepShellExtension
             {
                 key3 = Registry.LocalMachine.CreateSubKey("Software\\Classes\\*\\shell\\DomGrep");
             }
+            key3.Close();
 
             RegistryKey key4;
             key4 = HKLM.OpenSubKey("Software\\Classes\\*\\shell\\DomGrep\\command");
@@ -111,6 +114,7 @@ namespace DomGrepShellExtension
                 // file type.
                 key4.SetValue("", "C:\\Program Files\\SolviVel\\DomGrep\\DomGrep.exe /we \"%L\"");
             }
+            key4.Close();
         }
     }
 }
